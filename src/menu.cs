@@ -34,9 +34,9 @@ public class menu : MonoBehaviour
 
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-        // Random.value can return exactly 1, so the floor can equal Loaders.Length and index one
-        // past the end; an empty Loaders array always fails here.
-        float loaderPicker = Mathf.Floor(Random.value * Loaders.Length);
+        // Random.value can return exactly 1, so the floor can equal Loaders.Length: the remainder
+        // brings that back to the first loader. An empty Loaders array always fails here.
+        float loaderPicker = Mathf.Floor(Random.value * Loaders.Length) % Loaders.Length;
         Loader.renderer.material.mainTexture = Loaders[(int)loaderPicker];
 
         // The car is spawned before the menu buttons are looked up, so a missing "Decors" object

@@ -1,0 +1,26 @@
+// Small working replacement for the EasyTouch plug-in: a tap reaches the receiver's scripts as the message
+// On_SimpleTap, with a Gesture that holds the picked object and the position, as the real one sends it.
+using UnityEngine;
+
+public class Gesture
+{
+    public GameObject pickObject;
+    public Vector2 position;
+}
+
+public class EasyTouch
+{
+    static GameObject receiver;
+
+    public static void SetOtherReceiverObject(GameObject receiver)
+    {
+        EasyTouch.receiver = receiver;
+    }
+
+    // For the host: the player taps the screen at position, on pickObject (null for no object).
+    public static void SimpleTap(GameObject pickObject, Vector2 position)
+    {
+        if (receiver)
+            receiver.SendMessage("On_SimpleTap", new Gesture { pickObject = pickObject, position = position });
+    }
+}
