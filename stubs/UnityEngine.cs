@@ -78,8 +78,6 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform { get { return gameObject.transform; } }
-        public Renderer renderer { get { return gameObject.renderer; } }
         public AudioSource audio { get { return gameObject.GetComponent<AudioSource>(); } }
     }
 

@@ -53,7 +53,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Lite_edition_shows_its_banner_and_the_full_one_hides_unlock()
+    public void Lite_edition_shows_its_banner_the_full_one_hides_unlock_and_heyzap_hides_while_off()
     {
         Open("PPREF_Demo=1");
         Assert.Equal(31, Find("LiteVersion").transform.position.y);
@@ -62,12 +62,6 @@ public class MenuTests
         Assert.Equal(170, Find("LiteVersion").transform.position.y);
         Assert.False(Find("Unlock").renderer.enabled);
         Assert.Equal(1000, Find("Unlock").transform.position.x);
-    }
-
-    [Fact]
-    public void Heyzap_button_is_hidden_while_heyzap_is_off()
-    {
-        Open();
         Assert.False(Find("Heyzap").renderer.enabled);
         Assert.Equal(1000, Find("Heyzap").transform.position.x);
         Open("PPREF_heyzap=1");
