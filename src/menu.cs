@@ -54,20 +54,17 @@ public class menu : MonoBehaviour
         if (PPREF_Demo == 1)
         {
             Function_Element = GameObject.Find("LiteVersion");
-            int amountY_Element_MoveTo = 31;
             Vector3 position_element = Function_Element.transform.position;
-            position_element.y = amountY_Element_MoveTo;
+            position_element.y = 31;
             Function_Element.transform.position = position_element;
         }
         else
         {
             Function_Element = GameObject.Find("Unlock");
             Function_Element.renderer.enabled = false;
-            // The name says Y but the value is written into x; 1000 is used throughout this file
-            // as an off-screen position.
-            int amountY_Element_MoveTo = 1000;
+            // 1000 is used throughout this file as an off-screen x position.
             Vector3 position_element = Function_Element.transform.position;
-            position_element.x = amountY_Element_MoveTo;
+            position_element.x = 1000;
             Function_Element.transform.position = position_element;
         }
 
@@ -82,9 +79,8 @@ public class menu : MonoBehaviour
         {
             Function_Element = GameObject.Find("Heyzap");
             Function_Element.renderer.enabled = false;
-            int amountY_Element_MoveTo = 1000;
             Vector3 position_element = Function_Element.transform.position;
-            position_element.x = amountY_Element_MoveTo;
+            position_element.x = 1000;
             Function_Element.transform.position = position_element;
         }
 
@@ -106,9 +102,8 @@ public class menu : MonoBehaviour
         Loader.renderer.enabled = false;
         // Pushes the hidden loader to z = -90 so it sits in front of the buttons once it is shown
         // again while the run scene loads.
-        int amountZ_Element_MoveTo = -90;
         Vector3 position_Loader = Loader.transform.position;
-        position_Loader.z = amountZ_Element_MoveTo;
+        position_Loader.z = -90;
         Loader.transform.position = position_Loader;
 
         PPREF_Langue = PlayerPrefs.GetInt("PPREF_Langue");
@@ -287,9 +282,8 @@ public class menu : MonoBehaviour
                 thisGameObject = GameObject.Find("Boutons");
                 // The button group is moved off screen so it cannot be tapped again during the
                 // wait before the load finishes.
-                int amountX_Element_MoveTo = 1000;
                 Vector3 position_element = thisGameObject.transform.position;
-                position_element.x = amountX_Element_MoveTo;
+                position_element.x = 1000;
                 thisGameObject.transform.position = position_element;
                 // The loader is shown only for the run scene, which is the one load that goes
                 // through it.
@@ -303,9 +297,8 @@ public class menu : MonoBehaviour
                 iTween.PunchScale(thisGameObject, iTween.Hash("x", 1.2f, "y", 1.2f, "time", 0.5, "easeType", "easeInBack"));
                 yield return new WaitForSeconds(0.7f);
                 thisGameObject = GameObject.Find("Boutons");
-                int amountX_Element_MoveTo = 1000;
                 Vector3 position_element = thisGameObject.transform.position;
-                position_element.x = amountX_Element_MoveTo;
+                position_element.x = 1000;
                 thisGameObject.transform.position = position_element;
                 Application.LoadLevel("scene_boutique");
             }
@@ -316,9 +309,8 @@ public class menu : MonoBehaviour
                 iTween.PunchScale(thisGameObject, iTween.Hash("x", 1.2f, "y", 1.2f, "time", 0.5, "easeType", "easeInBack"));
                 yield return new WaitForSeconds(0.7f);
                 thisGameObject = GameObject.Find("Boutons");
-                int amountX_Element_MoveTo = 1000;
                 Vector3 position_element = thisGameObject.transform.position;
-                position_element.x = amountX_Element_MoveTo;
+                position_element.x = 1000;
                 thisGameObject.transform.position = position_element;
                 Application.LoadLevel("scene_achievments");
             }
@@ -329,9 +321,8 @@ public class menu : MonoBehaviour
                 iTween.PunchScale(thisGameObject, iTween.Hash("x", 1.2f, "y", 1.2f, "time", 0.5, "easeType", "easeInBack"));
                 yield return new WaitForSeconds(0.7f);
                 thisGameObject = GameObject.Find("Boutons");
-                int amountX_Element_MoveTo = 1000;
                 Vector3 position_element = thisGameObject.transform.position;
-                position_element.x = amountX_Element_MoveTo;
+                position_element.x = 1000;
                 thisGameObject.transform.position = position_element;
                 Application.LoadLevel("scene_options");
             }
@@ -342,9 +333,8 @@ public class menu : MonoBehaviour
                 iTween.PunchScale(thisGameObject, iTween.Hash("x", 1.2f, "y", 1.2f, "time", 0.5, "easeType", "easeInBack"));
                 yield return new WaitForSeconds(0.7f);
                 thisGameObject = GameObject.Find("Boutons");
-                int amountX_Element_MoveTo = 1000;
                 Vector3 position_element = thisGameObject.transform.position;
-                position_element.x = amountX_Element_MoveTo;
+                position_element.x = 1000;
                 thisGameObject.transform.position = position_element;
                 Application.LoadLevel("scene_credits");
             }
@@ -410,9 +400,8 @@ public class menu : MonoBehaviour
                 iTween.PunchScale(thisGameObject, iTween.Hash("x", 1.2f, "y", 1, "time", 0.5, "easeType", "easeInBack"));
                 yield return new WaitForSeconds(0.7f);
                 thisGameObject = GameObject.Find("Boutons");
-                int amountX_Element_MoveTo = 1000;
                 Vector3 position_element = thisGameObject.transform.position;
-                position_element.x = amountX_Element_MoveTo;
+                position_element.x = 1000;
                 thisGameObject.transform.position = position_element;
                 Application.Quit();
             }
