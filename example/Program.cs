@@ -88,7 +88,7 @@ public static class Program
         if (line != "Escape")
         {
             GameObject tapped = GameObject.Find(line);
-            EasyTouch.SimpleTap(tapped, tapped ? new Vector2(tapped.transform.position.x, tapped.transform.position.y) : new Vector2());
+            EasyTouch.SimpleTap(tapped);
         }
         script.Update();
     }

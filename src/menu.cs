@@ -70,7 +70,6 @@ public class menu : MonoBehaviour
 
         PPREFS_SHOWADDS = PlayerPrefs.GetInt("PPREFS_SHOWADDS");
 
-        int PPREF_TotalHighScore = PlayerPrefs.GetInt("PPREF_TotalHighScore");
 
         int PPREF_heyzap = PlayerPrefs.GetInt("PPREF_heyzap");
         // The social check-in button stays visible only when PPREF_heyzap is nonzero; a missing
@@ -215,7 +214,6 @@ public class menu : MonoBehaviour
     {
         if (gesture.pickObject && GO_CameraCam)
         {
-            Vector3 LEVEL_genericGesture = GO_CameraCam.ScreenToWorldPoint(new Vector3(gesture.position.x, gesture.position.y, 1));
             string myLevelName = gesture.pickObject.name;
             GameObject thisGameObject = null;
 

@@ -1,11 +1,10 @@
 // Small working replacement for the EasyTouch plug-in: a tap reaches the receiver's scripts as the message
-// On_SimpleTap, with a Gesture that holds the picked object and the position, as the real one sends it.
+// On_SimpleTap, with a Gesture that holds the picked object, as the real one sends it.
 using UnityEngine;
 
 public class Gesture
 {
     public GameObject pickObject;
-    public Vector2 position;
 }
 
 public class EasyTouch
@@ -17,10 +16,10 @@ public class EasyTouch
         EasyTouch.receiver = receiver;
     }
 
-    // For the host: the player taps the screen at position, on pickObject (null for no object).
-    public static void SimpleTap(GameObject pickObject, Vector2 position)
+    // For the host: the player taps pickObject (null for no object).
+    public static void SimpleTap(GameObject pickObject)
     {
         if (receiver)
-            receiver.SendMessage("On_SimpleTap", new Gesture { pickObject = pickObject, position = position });
+            receiver.SendMessage("On_SimpleTap", new Gesture { pickObject = pickObject });
     }
 }

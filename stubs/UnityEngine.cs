@@ -134,15 +134,6 @@ namespace UnityEngine
 
     public class Camera : Component
     {
-        // There is no projection here: the screen point is taken as the world point.
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-    }
-
-    public struct Vector2
-    {
-        public float x, y;
-
-        public Vector2(float x, float y) { this.x = x; this.y = y; }
     }
 
     public struct Vector3
