@@ -70,7 +70,6 @@ public class menu : MonoBehaviour
 
         PPREFS_SHOWADDS = PlayerPrefs.GetInt("PPREFS_SHOWADDS");
 
-
         int PPREF_heyzap = PlayerPrefs.GetInt("PPREF_heyzap");
         // The social check-in button stays visible only when PPREF_heyzap is nonzero; a missing
         // key reads as 0 and hides it.
